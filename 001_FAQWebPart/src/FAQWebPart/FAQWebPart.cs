@@ -4,13 +4,9 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Xml.Serialization;
 using System.Web.UI.WebControls;
-using Microsoft.SharePoint.WebControls;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.Administration;
 using Microsoft.SharePoint.WebPartPages;
 using Microsoft.SharePoint.Utilities;
-using Microsoft.SharePoint.Workflow;
-using Microsoft.SharePoint.WebPartPages.Communication;
 using AjaxControlToolkit; 
 
 
