@@ -1,0 +1,226 @@
+// Stand-in for SharePoint (a host program that can't be had here): the site content comes from
+// one XML file, <Web Url="..."> holding <Web Name="...">, lists and their <Item .../> elements.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Web;
+using System.Xml.Linq;
+
+namespace Microsoft.SharePoint
+{
+    public class SPContext
+    {
+        public SPContext(SPSite site)
+        {
+            Site = site;
+        }
+
+        /// <summary>Kept per request; the host sets it before the page runs.</summary>
+        public static SPContext Current
+        {
+            get { return HttpContext.Current == null ? null : HttpContext.Current.Items[typeof(SPContext)] as SPContext; }
+            set { HttpContext.Current.Items[typeof(SPContext)] = value; }
+        }
+
+        public SPSite Site { get; private set; }
+
+        public SPWeb Web
+        {
+            get { return Site.RootWeb; }
+        }
+    }
+
+    public class SPSite
+    {
+        public SPSite(XElement root)
+        {
+            RootWeb = new SPWeb(root, (string)root.Attribute("Url"), "/");
+        }
+
+        public SPWeb RootWeb { get; private set; }
+    }
+
+    public class SPWeb
+    {
+        internal SPWeb(XElement element, string url, string serverRelativeUrl)
+        {
+            Url = url;
+            Lists = new SPListCollection(element.Elements().Where(e => e.Name != "Web").Select(e => SPList.Create(e, this, serverRelativeUrl)));
+            Webs = new SPWebCollection(element.Elements("Web").Select(e => new SPWeb(e, url + "/" + (string)e.Attribute("Name"),
+                serverRelativeUrl.TrimEnd('/') + "/" + (string)e.Attribute("Name"))));
+            Name = (string)element.Attribute("Name");
+        }
+
+        internal string Name { get; private set; }
+
+        public string Url { get; private set; }
+
+        public SPListCollection Lists { get; private set; }
+
+        public SPWebCollection Webs { get; private set; }
+    }
+
+    public class SPListCollection : IEnumerable
+    {
+        private readonly List<SPList> lists;
+
+        internal SPListCollection(IEnumerable<SPList> lists)
+        {
+            this.lists = lists.ToList();
+        }
+
+        /// <summary>The list with this title, or null when there is none.</summary>
+        public SPList this[string title]
+        {
+            get { return lists.Find(l => l.Title == title); }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return lists.GetEnumerator();
+        }
+    }
+
+    public class SPWebCollection : IEnumerable
+    {
+        private readonly List<SPWeb> webs;
+
+        internal SPWebCollection(IEnumerable<SPWeb> webs)
+        {
+            this.webs = webs.ToList();
+        }
+
+        /// <summary>The subweb with this name, or null when there is none.</summary>
+        public SPWeb this[string name]
+        {
+            get { return webs.Find(w => w.Name == name); }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return webs.GetEnumerator();
+        }
+    }
+
+    public class SPList
+    {
+        internal static SPList Create(XElement element, SPWeb web, string webUrl)
+        {
+            switch (element.Name.LocalName)
+            {
+                case "DocumentLibrary": return new SPDocumentLibrary(element, web, webUrl);
+                case "PictureLibrary": return new SPPictureLibrary(element, web, webUrl);
+                default: return new SPList(element, web, webUrl);
+            }
+        }
+
+        internal SPList(XElement element, SPWeb web, string webUrl)
+        {
+            Title = (string)element.Attribute("Title");
+            ID = Guid.NewGuid();
+            ParentWeb = web;
+            ParentWebUrl = webUrl;
+            Items = new SPListItemCollection(element.Elements("Item").Select(e => new SPListItem(e)).ToList());
+        }
+
+        public string Title { get; private set; }
+
+        public Guid ID { get; private set; }
+
+        public SPWeb ParentWeb { get; private set; }
+
+        /// <summary>The server-relative URL of the list's web: "/" for the root web, "/sub" below it.</summary>
+        public string ParentWebUrl { get; private set; }
+
+        public SPListItemCollection Items { get; private set; }
+    }
+
+    public class SPDocumentLibrary : SPList
+    {
+        internal SPDocumentLibrary(XElement element, SPWeb web, string webUrl) : base(element, web, webUrl) { }
+    }
+
+    public class SPPictureLibrary : SPDocumentLibrary
+    {
+        internal SPPictureLibrary(XElement element, SPWeb web, string webUrl) : base(element, web, webUrl) { }
+    }
+
+    public class SPListItemCollection : IEnumerable
+    {
+        private readonly List<SPListItem> items;
+
+        internal SPListItemCollection(List<SPListItem> items)
+        {
+            this.items = items;
+        }
+
+        public int Count
+        {
+            get { return items.Count; }
+        }
+
+        public SPListItem this[int index]
+        {
+            get { return items[index]; }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return items.GetEnumerator();
+        }
+    }
+
+    public class SPListItem
+    {
+        private readonly XElement element;
+
+        internal SPListItem(XElement element)
+        {
+            this.element = element;
+        }
+
+        /// <summary>The field's value, or null when the item has no such field.</summary>
+        public object this[string field]
+        {
+            get { return (string)element.Attribute(field); }
+        }
+
+        public string Name
+        {
+            get { return (string)this["Name"]; }
+        }
+
+        /// <summary>The title, else the name without its extension.</summary>
+        public string DisplayName
+        {
+            get { return (string)this["Title"] ?? System.IO.Path.GetFileNameWithoutExtension(Name); }
+        }
+
+        public SPFile File
+        {
+            get { return new SPFile(this); }
+        }
+    }
+
+    public class SPFile
+    {
+        private readonly SPListItem item;
+
+        internal SPFile(SPListItem item)
+        {
+            this.item = item;
+        }
+
+        public long Length
+        {
+            get { return Convert.ToInt64(item["Length"], CultureInfo.InvariantCulture); }
+        }
+
+        public DateTime TimeLastModified
+        {
+            get { return Convert.ToDateTime(item["Modified"], CultureInfo.InvariantCulture); }
+        }
+    }
+}
