@@ -190,7 +190,7 @@ namespace ThumbnailWebPart {
 			
 
 			SPContext context = SPContext.Current;
-			SPPictureLibrary library = context.Web.Lists["nueva"] as SPPictureLibrary;
+			SPPictureLibrary library = context.Web.Lists[PictureLibrary] as SPPictureLibrary;
 
 			// If the list is missing or is not a picture library, the cast yields null and an
 			// empty table is written.
