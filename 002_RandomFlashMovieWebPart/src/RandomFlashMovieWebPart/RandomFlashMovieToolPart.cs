@@ -34,6 +34,7 @@ namespace RandomFlashMovieWebPart
             ddlList.AutoPostBack = true;
             listMovies = new ListBox();
             listMovies.SelectionMode = ListSelectionMode.Multiple;
+            listMovies.ID = "listMovies";
             
             ddlList.ID = "ddlLists";
 
