@@ -60,8 +60,9 @@ namespace WebParts.Tests
                 + movies + "=a.swf&" + movies + "=B.SWF&" + NameOf(html, "OK") + "=OK";
 
             RandomFlashMovieWebPart.RandomFlashMovieWebPart part = new RandomFlashMovieWebPart.RandomFlashMovieWebPart();
-            Render(part, query);
+            html = Render(part, query);
 
+            Assert.Single(Regex.Matches(html, ">/Movies</option>"));
             Assert.Equal("/Movies", part.ImagesList);
             Assert.Equal("a.swf,B.SWF", part.ImagesNames);
         }
