@@ -62,45 +62,41 @@ namespace Microsoft.SharePoint
         public SPWebCollection Webs { get; private set; }
     }
 
-    public class SPListCollection : IEnumerable
+    /// <summary>The webs, lists or items that a web or list holds.</summary>
+    public abstract class SPBaseCollection<T> : IEnumerable
     {
-        private readonly List<SPList> lists;
+        protected readonly List<T> members;
 
-        internal SPListCollection(IEnumerable<SPList> lists)
+        internal SPBaseCollection(IEnumerable<T> members)
         {
-            this.lists = lists.ToList();
+            this.members = members.ToList();
         }
+
+        public IEnumerator GetEnumerator()
+        {
+            return members.GetEnumerator();
+        }
+    }
+
+    public class SPListCollection : SPBaseCollection<SPList>
+    {
+        internal SPListCollection(IEnumerable<SPList> lists) : base(lists) { }
 
         /// <summary>The list with this title, or null when there is none.</summary>
         public SPList this[string title]
         {
-            get { return lists.Find(l => l.Title == title); }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return lists.GetEnumerator();
+            get { return members.Find(l => l.Title == title); }
         }
     }
 
-    public class SPWebCollection : IEnumerable
+    public class SPWebCollection : SPBaseCollection<SPWeb>
     {
-        private readonly List<SPWeb> webs;
-
-        internal SPWebCollection(IEnumerable<SPWeb> webs)
-        {
-            this.webs = webs.ToList();
-        }
+        internal SPWebCollection(IEnumerable<SPWeb> webs) : base(webs) { }
 
         /// <summary>The subweb with this name, or null when there is none.</summary>
         public SPWeb this[string name]
         {
-            get { return webs.Find(w => w.Name == name); }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return webs.GetEnumerator();
+            get { return members.Find(w => w.Name == name); }
         }
     }
 
@@ -122,7 +118,7 @@ namespace Microsoft.SharePoint
             ID = Guid.NewGuid();
             ParentWeb = web;
             ParentWebUrl = webUrl;
-            Items = new SPListItemCollection(element.Elements("Item").Select(e => new SPListItem(e)).ToList());
+            Items = new SPListItemCollection(element.Elements("Item").Select(e => new SPListItem(e)));
         }
 
         public string Title { get; private set; }
@@ -147,28 +143,18 @@ namespace Microsoft.SharePoint
         internal SPPictureLibrary(XElement element, SPWeb web, string webUrl) : base(element, web, webUrl) { }
     }
 
-    public class SPListItemCollection : IEnumerable
+    public class SPListItemCollection : SPBaseCollection<SPListItem>
     {
-        private readonly List<SPListItem> items;
-
-        internal SPListItemCollection(List<SPListItem> items)
-        {
-            this.items = items;
-        }
+        internal SPListItemCollection(IEnumerable<SPListItem> items) : base(items) { }
 
         public int Count
         {
-            get { return items.Count; }
+            get { return members.Count; }
         }
 
         public SPListItem this[int index]
         {
-            get { return items[index]; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
+            get { return members[index]; }
         }
     }
 
