@@ -36,7 +36,7 @@ namespace Microsoft.SharePoint
     {
         public SPSite(XElement root)
         {
-            RootWeb = new SPWeb(root, (string)root.Attribute("Url"), "/");
+            RootWeb = new SPWeb(root, null);
         }
 
         public SPWeb RootWeb { get; private set; }
@@ -44,16 +44,19 @@ namespace Microsoft.SharePoint
 
     public class SPWeb
     {
-        internal SPWeb(XElement element, string url, string serverRelativeUrl)
+        internal SPWeb(XElement element, SPWeb parent)
         {
-            Url = url;
-            Lists = new SPListCollection(element.Elements().Where(e => e.Name != "Web").Select(e => SPList.Create(e, this, serverRelativeUrl)));
-            Webs = new SPWebCollection(element.Elements("Web").Select(e => new SPWeb(e, url + "/" + (string)e.Attribute("Name"),
-                serverRelativeUrl.TrimEnd('/') + "/" + (string)e.Attribute("Name"))));
             Name = (string)element.Attribute("Name");
+            Url = parent == null ? (string)element.Attribute("Url") : parent.Url + "/" + Name;
+            ServerRelativeUrl = parent == null ? "/" : parent.ServerRelativeUrl.TrimEnd('/') + "/" + Name;
+            Lists = new SPListCollection(element.Elements().Where(e => e.Name != "Web").Select(e => SPList.Create(e, this)));
+            Webs = new SPWebCollection(element.Elements("Web").Select(e => new SPWeb(e, this)));
         }
 
         internal string Name { get; private set; }
+
+        /// <summary>"/" for the root web, "/sub" below it.</summary>
+        internal string ServerRelativeUrl { get; private set; }
 
         public string Url { get; private set; }
 
@@ -102,22 +105,22 @@ namespace Microsoft.SharePoint
 
     public class SPList
     {
-        internal static SPList Create(XElement element, SPWeb web, string webUrl)
+        internal static SPList Create(XElement element, SPWeb web)
         {
             switch (element.Name.LocalName)
             {
-                case "DocumentLibrary": return new SPDocumentLibrary(element, web, webUrl);
-                case "PictureLibrary": return new SPPictureLibrary(element, web, webUrl);
-                default: return new SPList(element, web, webUrl);
+                case "DocumentLibrary": return new SPDocumentLibrary(element, web);
+                case "PictureLibrary": return new SPPictureLibrary(element, web);
+                default: return new SPList(element, web);
             }
         }
 
-        internal SPList(XElement element, SPWeb web, string webUrl)
+        internal SPList(XElement element, SPWeb web)
         {
             Title = (string)element.Attribute("Title");
             ID = Guid.NewGuid();
             ParentWeb = web;
-            ParentWebUrl = webUrl;
+            ParentWebUrl = web.ServerRelativeUrl;
             Items = new SPListItemCollection(element.Elements("Item").Select(e => new SPListItem(e)));
         }
 
@@ -127,7 +130,6 @@ namespace Microsoft.SharePoint
 
         public SPWeb ParentWeb { get; private set; }
 
-        /// <summary>The server-relative URL of the list's web: "/" for the root web, "/sub" below it.</summary>
         public string ParentWebUrl { get; private set; }
 
         public SPListItemCollection Items { get; private set; }
@@ -135,12 +137,12 @@ namespace Microsoft.SharePoint
 
     public class SPDocumentLibrary : SPList
     {
-        internal SPDocumentLibrary(XElement element, SPWeb web, string webUrl) : base(element, web, webUrl) { }
+        internal SPDocumentLibrary(XElement element, SPWeb web) : base(element, web) { }
     }
 
     public class SPPictureLibrary : SPDocumentLibrary
     {
-        internal SPPictureLibrary(XElement element, SPWeb web, string webUrl) : base(element, web, webUrl) { }
+        internal SPPictureLibrary(XElement element, SPWeb web) : base(element, web) { }
     }
 
     public class SPListItemCollection : SPBaseCollection<SPListItem>
