@@ -120,7 +120,6 @@ namespace Microsoft.SharePoint
             Title = (string)element.Attribute("Title");
             ID = Guid.NewGuid();
             ParentWeb = web;
-            ParentWebUrl = web.ServerRelativeUrl;
             Items = new SPListItemCollection(element.Elements("Item").Select(e => new SPListItem(e)));
         }
 
@@ -130,7 +129,10 @@ namespace Microsoft.SharePoint
 
         public SPWeb ParentWeb { get; private set; }
 
-        public string ParentWebUrl { get; private set; }
+        public string ParentWebUrl
+        {
+            get { return ParentWeb.ServerRelativeUrl; }
+        }
 
         public SPListItemCollection Items { get; private set; }
     }
