@@ -190,7 +190,7 @@ namespace ThumbnailWebPart {
 			
 
 			SPContext context = SPContext.Current;
-			SPPictureLibrary library = context.Web.Lists[PictureLibrary] as SPPictureLibrary;
+			SPPictureLibrary library = context.Web.Lists.TryGetList(PictureLibrary) as SPPictureLibrary;
 
 			// If the list is missing or is not a picture library, the cast yields null and an
 			// empty table is written.
@@ -235,16 +235,17 @@ namespace ThumbnailWebPart {
 					// 
 					output.RenderBeginTag(HtmlTextWriterTag.Td);
 					output.WriteBeginTag("img");
-					output.WriteAttribute("src", library.ParentWeb.Url + "/" + library.Title + "/" + "_t/" + fileName + ".jpg", true);
+					output.WriteAttribute("src", library.ParentWeb.Url + "/" + library.RootFolder.Url + "/" + "_t/" + fileName + ".jpg", true);
 					// Width and height both take the enum's pixel value, so thumbnails are square:
 					// _64px gives 64 by 64.
 					int w = (int)_size;
 					output.WriteAttribute("height", "" + w);
 					output.WriteAttribute("width", "" + w);
+					output.Write(HtmlTextWriter.TagRightChar);
 					output.WriteEndTag("img");
 					output.Write("<p align=\"center\">");
 					output.Write("<a href=\"");
-					output.Write(SPHttpUtility.HtmlEncode(library.ParentWeb.Url + "/" + library.Title + "/" + thumbnails[i].Name));
+					output.Write(SPHttpUtility.HtmlEncode(library.ParentWeb.Url + "/" + library.RootFolder.Url + "/" + thumbnails[i].Name));
 					output.Write("\">");
 					output.Write(SPHttpUtility.HtmlEncode(thumbnails[i].Name));
 					output.Write("</a>");

@@ -8,7 +8,7 @@ namespace Microsoft.SharePoint.Publishing
         /// <summary>The ID of the web's "Pages" list, Guid.Empty when it has none.</summary>
         public static Guid GetPagesListId(SPWeb web)
         {
-            SPList pages = web.Lists["Pages"];
+            SPList pages = web.Lists.TryGetList("Pages");
             return pages == null ? Guid.Empty : pages.ID;
         }
     }

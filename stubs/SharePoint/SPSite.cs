@@ -1,5 +1,6 @@
 // Stand-in for SharePoint (a host program that can't be had here): the site content comes from
 // one XML file, <Web Url="..."> holding <Web Name="...">, lists and their <Item .../> elements.
+// A list's folder is its Url attribute, else its title.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,7 +43,7 @@ namespace Microsoft.SharePoint
         public SPWeb RootWeb { get; private set; }
     }
 
-    public class SPWeb
+    public class SPWeb : IDisposable
     {
         internal SPWeb(XElement element, SPWeb parent)
         {
@@ -63,6 +64,9 @@ namespace Microsoft.SharePoint
         public SPListCollection Lists { get; private set; }
 
         public SPWebCollection Webs { get; private set; }
+
+        /// <summary>SharePoint releases the web here; this stand-in holds nothing open.</summary>
+        public void Dispose() { }
     }
 
     /// <summary>The webs, lists or items that a web or list holds.</summary>
@@ -85,10 +89,22 @@ namespace Microsoft.SharePoint
     {
         internal SPListCollection(IEnumerable<SPList> lists) : base(lists) { }
 
-        /// <summary>The list with this title, or null when there is none.</summary>
+        /// <summary>The list with this title; throws when there is none.</summary>
         public SPList this[string title]
         {
-            get { return members.Find(l => l.Title == title); }
+            get
+            {
+                SPList list = TryGetList(title);
+                if (list == null)
+                    throw new ArgumentException("There is no list titled \"" + title + "\".");
+                return list;
+            }
+        }
+
+        /// <summary>The list with this title, or null when there is none.</summary>
+        public SPList TryGetList(string title)
+        {
+            return members.Find(l => l.Title == title);
         }
     }
 
@@ -120,6 +136,7 @@ namespace Microsoft.SharePoint
             Title = (string)element.Attribute("Title");
             ID = Guid.NewGuid();
             ParentWeb = web;
+            RootFolder = new SPFolder((string)element.Attribute("Url") ?? Title);
             Items = new SPListItemCollection(element.Elements("Item").Select(e => new SPListItem(e)));
         }
 
@@ -129,12 +146,25 @@ namespace Microsoft.SharePoint
 
         public SPWeb ParentWeb { get; private set; }
 
+        public SPFolder RootFolder { get; private set; }
+
         public string ParentWebUrl
         {
             get { return ParentWeb.ServerRelativeUrl; }
         }
 
         public SPListItemCollection Items { get; private set; }
+    }
+
+    public class SPFolder
+    {
+        internal SPFolder(string url)
+        {
+            Url = url;
+        }
+
+        /// <summary>The folder's URL within its web, such as "Shared Documents".</summary>
+        public string Url { get; private set; }
     }
 
     public class SPDocumentLibrary : SPList

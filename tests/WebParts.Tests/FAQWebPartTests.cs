@@ -17,10 +17,11 @@ namespace WebParts.Tests
         {
             string html = Render("FAQ");
 
-            Assert.Equal(2, Regex.Matches(html, "class=\"accordionHeader\"").Count);
+            Assert.Equal(3, Regex.Matches(html, "class=\"accordionHeader\"").Count);
             Assert.Contains("Q &amp; A", html);
             Assert.Contains("<b>Yes</b>", html);
             Assert.Contains("Second", html);
+            Assert.Contains("Blank", html);
         }
 
         [Theory]

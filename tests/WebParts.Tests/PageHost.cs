@@ -15,11 +15,11 @@ namespace WebParts.Tests
     internal static class PageHost
     {
         public const string Site = @"<Web Url='http://localhost:8080'>
-  <List Title='FAQ'><Item Title='Q &amp; A' Content='&lt;b&gt;Yes&lt;/b&gt;'/><Item Title='Second' Content='Two'/></List>
+  <List Title='FAQ'><Item Title='Q &amp; A' Content='&lt;b&gt;Yes&lt;/b&gt;'/><Item Title='Second' Content='Two'/><Item Title='Blank'/></List>
   <List Title='Empty'/>
   <DocumentLibrary Title='Pages'><Item Name='home.swf'/></DocumentLibrary>
   <DocumentLibrary Title='Movies'><Item Name='a.swf'/><Item Name='B.SWF'/><Item Name='notes.txt'/></DocumentLibrary>
-  <PictureLibrary Title='Photos'>
+  <PictureLibrary Title='Photos' Url='Pictures'>
     <Item Name='a.png' Title='Mango' Length='300' Modified='2020-01-02'/>
     <Item Name='b.jpg' Title='Apple' Length='100' Modified='2020-01-03'/>
     <Item Name='c.gif' Title='Zebra' Length='200' Modified='2020-01-01'/>

@@ -19,9 +19,10 @@ namespace WebParts.Tests
         {
             string html = Render("/Movies", "a.swf,B.SWF");
 
-            Assert.Matches("<embed src=\"http://localhost:8080/+Movies/(a\\.swf|B\\.SWF)\"", html);
+            Assert.Matches("<embed src=\"http://localhost:8080/Movies/(a\\.swf|B\\.SWF)\"", html);
             Assert.Contains(" width=\"400\"", html);
             Assert.Contains(" height = \"300\"", html);
+            Assert.Contains("<embed src=\"http://localhost:8080/sub/Clips/c.swf\"", Render("/sub/Clips", "c.swf"));
         }
 
         [Theory]
@@ -39,6 +40,7 @@ namespace WebParts.Tests
         [InlineData("/FAQ")]
         [InlineData("/sub/Missing")]
         [InlineData("/missing/Clips")]
+        [InlineData("/missing/sub/Clips")]
         public void ApologisesForAPathThatIsNoDocumentLibrary(string list)
         {
             Assert.Contains("Sorry! you must first indicate a name", Render(list, "a.swf"));

@@ -25,8 +25,8 @@ namespace WebParts.Tests
 
             string[] rows = Regex.Matches(table, "<tr>.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).ToArray();
             Assert.Equal(new[] { 2, 1 }, rows.Select(row => Regex.Matches(row, "<td>").Count));
-            Assert.Contains("<img src=\"http://localhost:8080/Photos/_t/a_png.jpg\" height=\"32\" width=\"32\"", rows[0]);
-            Assert.Contains("<a href=\"http://localhost:8080/Photos/a.png\">a.png</a>(300)", rows[0]);
+            Assert.Contains("<img src=\"http://localhost:8080/Pictures/_t/a_png.jpg\" height=\"32\" width=\"32\">", rows[0]);
+            Assert.Contains("<a href=\"http://localhost:8080/Pictures/a.png\">a.png</a>(300)", rows[0]);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Web;
 using System.Web.UI;
@@ -56,7 +57,7 @@ namespace FAQWebPart
             if (FAQListName != null)
             {
               SPListCollection lists = mycontext.Web.Lists;
-              SPList mylist = lists[FAQListName];
+              SPList mylist = lists.TryGetList(FAQListName);
               if (mylist != null && mylist.Items.Count > 0)
               {
                 int i = 0;
@@ -76,8 +77,8 @@ namespace FAQWebPart
 
                   AccordionPane ap = new AccordionPane();
                   ap.ID = "accPane" + myId;
-                  string head = SPHttpUtility.HtmlEncode(item["Title"].ToString());
-                  string cont = item["Content"].ToString();
+                  string head = SPHttpUtility.HtmlEncode(Convert.ToString(item["Title"]));
+                  string cont = Convert.ToString(item["Content"]);
                   ap.Header = new SimpleTemplate(head);
                   ap.Content = new SimpleTemplate(cont);
 

@@ -102,6 +102,7 @@ namespace RandomFlashMovieWebPart
             foreach (SPWeb tmpWeb in web.Webs)
             {
                 AddLists(removePrefix, tmpWeb, ddlList);
+                tmpWeb.Dispose();
             }
         }
 

@@ -136,15 +136,16 @@ namespace RandomFlashMovieWebPart
 
                     string flashMarkup = FLASH_MARKUP;
                     // Width and height are added only when set and are HTML-encoded because they
-                    // go into attributes.
+                    // go into attributes; unset, their placeholders are removed.
                     if (!string.IsNullOrEmpty(Width))
                         flashMarkup = flashMarkup.Replace("WWW", " width=\"" + SPHttpUtility.HtmlEncode(Width) + "\"");
                     if (!string.IsNullOrEmpty(Height))
                         flashMarkup = flashMarkup.Replace("HHH", " height = \"" + SPHttpUtility.HtmlEncode(Height) + "\"");
-                    // The URL is the current web's URL, the library path and the file name, for
+                    flashMarkup = flashMarkup.Replace("WWW", "").Replace("HHH", "");
+                    // The URL is the library's web URL, its folder and the file name, for
                     // example ".../sub/Docs/a.swf". It is encoded because it goes into the src and
                     // value attributes.
-                    flashMarkup = flashMarkup.Replace("XXX", SPHttpUtility.HtmlEncode(SPContext.Current.Web.Url + "/" + ImagesList + "/" + selectedMoviesList[randomVideo]));
+                    flashMarkup = flashMarkup.Replace("XXX", SPHttpUtility.HtmlEncode(spDocLibrary.ParentWeb.Url + "/" + spDocLibrary.RootFolder.Url + "/" + selectedMoviesList[randomVideo]));
 
                     output.Write(flashMarkup);
                 }

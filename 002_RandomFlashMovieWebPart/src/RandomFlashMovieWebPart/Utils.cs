@@ -16,13 +16,13 @@ namespace RandomFlashMovieWebPart
             if (path.StartsWith("/")) path = path.Substring(1);
             SPWeb currentWeb = context.Site.RootWeb;
             string[] webPaths = path.Split('/');
-            for (int i = 0; i < webPaths.Length - 1; i++)
+            for (int i = 0; currentWeb != null && i < webPaths.Length - 1; i++)
             {
                     currentWeb = currentWeb.Webs[webPaths[i]];
             }
             if (currentWeb == null)
                 return null;
-            return currentWeb.Lists[webPaths[webPaths.Length - 1]];
+            return currentWeb.Lists.TryGetList(webPaths[webPaths.Length - 1]);
         }
     }
 }
