@@ -144,7 +144,7 @@ namespace ThumbnailWebPart {
 			}
 		}
 		
-		private ThumbnailSize _size = global::ThumbnailWebPart.ThumbnailSize._64px;
+		private ThumbnailSize _size = ThumbnailSize._64px;
 
 		[
 		  Browsable(true),
