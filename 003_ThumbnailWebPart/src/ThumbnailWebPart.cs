@@ -200,7 +200,7 @@ namespace ThumbnailWebPart {
 				// 
 				SPListItem[] thumbnails = this.GetSortedThumbnails(library);
 
-				// The enum value is the column count and is used as the divisor above, so it must
+				// The enum value is the column count and is used as the divisor below, so it must
 				// never be zero.
 				int columns = (int)this.Columns;
 				bool firstRow = true;
