@@ -106,8 +106,7 @@ namespace RandomFlashMovieWebPart
             }
             // ImagesList holds a root-relative path such as "/sub/Docs", which GetListByPath
             // resolves from the site collection's root web.
-            SPList tmpList = Utils.GetListByPath(ImagesList);
-            SPDocumentLibrary spDocLibrary = tmpList as SPDocumentLibrary;
+            SPDocumentLibrary spDocLibrary = Utils.GetListByPath(ImagesList) as SPDocumentLibrary;
             if (spDocLibrary == null)
                 output.Write("Sorry! you must first indicate a name for an SharePoint Document Library where the flash movies are stored.");
             else if (ImagesNames == null)
