@@ -199,10 +199,8 @@ namespace RandomFlashMovieWebPart
             // Saves both settings together, so the stored names always belong to the stored
             // library.
             RandomFlashMovieWebPart webPart = ParentToolPane.SelectedWebPart as RandomFlashMovieWebPart;
-            
-                    webPart.ImagesList = ddlList.SelectedValue;
-                    string names = GetSelectedValues(listMovies);
-                    webPart.ImagesNames = names;
+            webPart.ImagesList = ddlList.SelectedValue;
+            webPart.ImagesNames = GetSelectedValues(listMovies);
         }
 
         /// <summary>
