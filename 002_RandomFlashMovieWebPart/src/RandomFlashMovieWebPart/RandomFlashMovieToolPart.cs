@@ -113,9 +113,7 @@ namespace RandomFlashMovieWebPart
 
         private void LoadMoviesList(string listName)
         {
-           
-            // The lookup uses the dropdown's current value.
-            SPList spList = Utils.GetListByPath(ddlList.SelectedValue);
+            SPList spList = Utils.GetListByPath(listName);
             listMovies.Items.Clear();
 
             foreach (SPListItem item in spList.Items)
